@@ -270,8 +270,8 @@ namespace EverestFirmwareDownload
             PortIO.GetPortVal(port_addr_bladdr, ref u16BladdrData, 2);
 
             // SET EC_31[7]=1 (BLPD#)
-            u16WriteData |= u16ECBlpd;
-            // This value comes from the reset-port read with bits 6 and 7 cleared; BLPD# is then
+            u16WriteData = (UInt16)(u16BladdrData | u16ECBlpd);
+            // Starts from the read of the BLADDR port, so its other bits are kept; BLPD# is then
             // set and BLADDR held low.
             u16WriteData &= u16Clr40;
             PortIO.SetPortVal(port_addr_bladdr, u16WriteData, 2);
