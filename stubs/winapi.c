@@ -4,7 +4,6 @@
 #include <X11/Xlib.h>
 #include <stdint.h>
 #include <stdio.h>
-#include <stdlib.h>
 #include <string.h>
 
 #define SHUTDOWN_LUID 19
@@ -19,22 +18,13 @@ static Display *display(void)
     return d;
 }
 
-/* The title arrives as UTF-16 (CharSet.Unicode); X window names are compared as UTF-8. */
-static void utf16_to_utf8(const uint16_t *s, char *out, size_t size)
+/* The title arrives as UTF-16 (CharSet.Unicode); the program's title is ASCII, and any other
+   character is compared as '?'. */
+static void utf16_to_ascii(const uint16_t *s, char *out, size_t size)
 {
     size_t n = 0;
-    for (; s && *s && n + 4 < size; s++) {
-        if (*s < 0x80) {
-            out[n++] = (char)*s;
-        } else if (*s < 0x800) {
-            out[n++] = (char)(0xC0 | (*s >> 6));
-            out[n++] = (char)(0x80 | (*s & 0x3F));
-        } else {
-            out[n++] = (char)(0xE0 | (*s >> 12));
-            out[n++] = (char)(0x80 | ((*s >> 6) & 0x3F));
-            out[n++] = (char)(0x80 | (*s & 0x3F));
-        }
-    }
+    for (; *s && n + 1 < size; s++)
+        out[n++] = *s < 0x80 ? (char)*s : '?';
     out[n] = 0;
 }
 
@@ -47,7 +37,7 @@ intptr_t FindWindow(const uint16_t *lpClassName, const uint16_t *lpWindowName)
 
     if (!d || !lpWindowName)
         return 0;
-    utf16_to_utf8(lpWindowName, title, sizeof title);
+    utf16_to_ascii(lpWindowName, title, sizeof title);
     if (!XQueryTree(d, DefaultRootWindow(d), &root, &parent, &children, &count))
         return 0;
     for (i = 0; i < count && !found; i++) {
