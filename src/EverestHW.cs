@@ -206,9 +206,9 @@ namespace EverestFirmwareDownload
             while (0 < (nRetry--))
             {
                 // Always queries the tablet IDs, whatever mode the caller uses.
-                if (EverestFirmwareDownload.EverestHW.GetECMode(EverestHW.TABLET_MODE) == ECMode.MODE_APP)
+                if (EverestFirmwareDownload.EverestHW.GetECMode(EverestHW.TABLET_MODE) == ECMode.MODE_DFU)
                 {
-                    // BLPD# is raised again only after application mode is seen; on timeout it
+                    // BLPD# is raised again only after bootloader mode is seen; on timeout it
                     // stays low.
                     u16WriteData |= u16ECBlpd;
                     PortIO.SetPortVal(port_addr_bladdr, u16WriteData, 2);

@@ -23,6 +23,12 @@ namespace EverestFirmwareDownload
             if ((args.Length > 1) && args[1].ToLower().Equals("/c"))
             {
 
+                if (args.Length < 3)
+                {
+                    MessageBox.Show("No firmware file given!");
+                    return false;
+                }
+
                 if (!File.Exists(args[2]))
                 {
                     MessageBox.Show(args[2] + " does not exist!");

@@ -76,11 +76,11 @@ namespace EverestFirmwareDownload.Tests
         }
 
         [Fact]
-        public void EnterBootloaderReturnsOnceTheApplicationDeviceIsSeen()
+        public void EnterBootloaderReturnsOnceTheBootloaderDeviceIsSeen()
         {
             SetPort("505", "00C5");
             SetPort("50D", "0021");
-            PlugIn("1-1", "0500");
+            PlugIn("1-1", "1000");
 
             DateTime start = DateTime.Now;
             EverestHW.EcReset_EnterBootloader();

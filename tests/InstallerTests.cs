@@ -38,5 +38,21 @@ namespace EverestFirmwareDownload.Tests
             Assert.Equal(firmwareBytes.Length, BitConverter.ToInt32(written, offset + 8));
             Assert.Equal(marker, BitConverter.ToInt32(written, offset + 12));
         }
+
+        [Fact]
+        public void SlashCWithoutAFileGoesToTheMessage()
+        {
+            // With no display the message box cannot open, so its call shows in the error output.
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(EverestHW).Assembly.Location + "\" /c");
+            start.UseShellExecute = false;
+            start.RedirectStandardError = true;
+            start.EnvironmentVariables.Remove("DISPLAY");
+            Process process = Process.Start(start);
+            string error = process.StandardError.ReadToEnd();
+            Assert.True(process.WaitForExit(60000));
+
+            Assert.DoesNotContain("IndexOutOfRangeException", error);
+            Assert.Contains("MessageBox.Show", error);
+        }
     }
 }
