@@ -206,7 +206,7 @@ namespace EverestFirmwareDownload
             while (0 < (nRetry--))
             {
                 // Always queries the tablet IDs, whatever mode the caller uses.
-                if (EverestFirmwareDownload.EverestHW.GetECMode(EverestHW.TABLET_MODE) == ECMode.MODE_DFU)
+                if (GetECMode(TABLET_MODE) == ECMode.MODE_DFU)
                 {
                     // BLPD# is raised again only after bootloader mode is seen; on timeout it
                     // stays low.

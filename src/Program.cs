@@ -37,8 +37,8 @@ namespace EverestFirmwareDownload
 
                 bool isSystem;
 
-                FileInfo appFileInfo = new System.IO.FileInfo(args[0]);
-                FileInfo firmwareFileInfo = new System.IO.FileInfo(args[2]);
+                FileInfo appFileInfo = new FileInfo(args[0]);
+                FileInfo firmwareFileInfo = new FileInfo(args[2]);
 
                 if (firmwareFileInfo.Extension.ToLower().Equals(".bin"))
                     isSystem = true;
