@@ -226,12 +226,10 @@ namespace EverestFirmwareDownload
         public static void SystemPowerOff()
         {
             TokPriv1Luid tp;
-            IntPtr hproc = GetCurrentProcess();
-
             IntPtr htok = IntPtr.Zero;
 
             // ExitWindowsEx needs SeShutdownPrivilege enabled in this process's token.
-            OpenProcessToken(hproc, TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, ref htok);
+            OpenProcessToken(GetCurrentProcess(), TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, ref htok);
 
             tp.Count = 1;
             tp.Luid = 0;
@@ -291,7 +289,7 @@ namespace EverestFirmwareDownload
             Application.DoEvents();
 
             // SET EC_30[6]=1
-            u16WriteData = (UInt16)((u16ReadData | u16ECBladdr));
+            u16WriteData = (UInt16)(u16ReadData | u16ECBladdr);
             // Restores the first reset-port read with bit 6 set; bit 7 keeps its read value, e.g.
             // 0x0005 becomes 0x0045.
             PortIO.SetPortVal(port_addr_reset, u16WriteData, 2);
